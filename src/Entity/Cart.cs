@@ -1,0 +1,8 @@
+using MongoDB.Bson;
+
+namespace ShopDemo.Entity;
+public class Cart
+{
+    public ObjectId product_id { get; set; }
+    public int amount { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace ShopDemo.Service;
+public interface IConfigurationService 
+{
+    string ConnectionURI { get; }
+    string DatabaseName { get; }
+}
