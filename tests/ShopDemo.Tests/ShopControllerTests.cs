@@ -1,15 +1,46 @@
+using System.Net;
+using System.Net.Http.Json;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using MongoDB.Bson;
 using ShopDemo.Controllers;
+using ShopDemo.Dto;
+using ShopDemo.Entity;
+using ShopDemo.Repository;
 
 namespace ShopDemo.Tests;
 
-public class ShopControllerTests : IClassFixture<WebApplicationFactory<ShopController>>
+// The app as Program joins it, over the MongoDB stand-in on a port of its own
+public class ShopFactory : WebApplicationFactory<ShopController>
 {
+    public ShopFactory()
+    {
+        Task.Run(() => MongoStub.Program.Main(["27018"]));
+    }
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+    {
+        builder.UseSetting("ConnectionURI", "mongodb://127.0.0.1:27018");
+    }
+}
+
+public class ShopControllerTests : IClassFixture<ShopFactory>
+{
+    private static readonly BsonDocument _data =
+        BsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shop.json")));
+    private readonly ShopFactory _factory;
     private readonly HttpClient _client;
 
-    public ShopControllerTests(WebApplicationFactory<ShopController> factory)
+    public ShopControllerTests(ShopFactory factory)
     {
+        _factory = factory;
         _client = factory.CreateClient();
+    }
+
+    private static IEnumerable<BsonDocument> Documents(string collection)
+    {
+        return _data[collection].AsBsonArray.Select(d => d.AsBsonDocument);
     }
 
     [Fact]
@@ -24,5 +55,48 @@ public class ShopControllerTests : IClassFixture<WebApplicationFactory<ShopContr
         var json = await _client.GetStringAsync("/swagger/v1/swagger.json");
         foreach (var action in new[] { "Alive", "GetProducts", "GetUsers", "GetCart" })
             Assert.Contains($"\"/Shop/{action}\"", json);
+    }
+
+    [Fact]
+    public async Task GetProductsListsTheProducts()
+    {
+        var products = await _client.GetFromJsonAsync<List<Product>>("/Shop/GetProducts");
+        Assert.Equal(Documents("product").Select(p => p["name"].AsString), products!.Select(p => p.name));
+    }
+
+    [Fact]
+    public async Task GetUsersListsTheUsersWithoutPasswords()
+    {
+        var json = await _client.GetStringAsync("/Shop/GetUsers");
+        foreach (var user in Documents("user"))
+            Assert.Contains($"\"username\":\"{user["username"]}\"", json);
+        Assert.DoesNotContain("password", json);
+    }
+
+    [Fact]
+    public async Task GetCartNamesTheUserAndTheProducts()
+    {
+        var user = Documents("user").First();
+        var response = await _client.GetFromJsonAsync<UserCartResponse>($"/Shop/GetCart?userId={user["_id"]}");
+
+        Assert.Equal(user["name"].AsString, response!.Name);
+        var expected = user["cart"].AsBsonArray.Select(line => (
+            Documents("product").First(p => p["_id"] == line["product_id"])["name"].AsString,
+            line["amount"].AsInt32));
+        Assert.Equal(expected, response.Cart.Select(line => (line.ProductName, line.Amount)));
+    }
+
+    [Fact]
+    public async Task GetCartWithoutUserIdIsABadRequest()
+    {
+        Assert.Equal(HttpStatusCode.BadRequest, (await _client.GetAsync("/Shop/GetCart")).StatusCode);
+    }
+
+    [Fact]
+    public void GetCartOfAnUnknownUserIsNull()
+    {
+        using var scope = _factory.Services.CreateScope();
+        var repository = scope.ServiceProvider.GetRequiredService<IShopRepository>();
+        Assert.Null(repository.GetCart(ObjectId.GenerateNewId()));
     }
 }
