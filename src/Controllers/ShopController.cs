@@ -38,10 +38,13 @@ public class ShopController : ControllerBase
     }
 
     [HttpGet("[action]")]
-    public UserCartResponse GetCart(string userId)
+    public ActionResult<UserCartResponse> GetCart(string userId)
     {
-        var bsonUserId = new ObjectId(userId);
+        if (!ObjectId.TryParse(userId, out var bsonUserId))
+            return BadRequest();
         var cart = _shopRepo.GetCart(bsonUserId);
+        if (cart == null)
+            return NotFound();
         var products = _shopRepo.GetProducts();
 
         var response = new UserCartResponse

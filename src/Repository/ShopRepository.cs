@@ -27,6 +27,6 @@ public class ShopRepository : BaseRepository, IShopRepository
         if (!user.Any())
             return null;
         else
-            return user.First().cart;
+            return user.First().cart ?? new List<Cart>();
     }
 }

@@ -2,12 +2,10 @@ using System.Net;
 using System.Net.Http.Json;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.Extensions.DependencyInjection;
 using MongoDB.Bson;
 using ShopDemo.Controllers;
 using ShopDemo.Dto;
 using ShopDemo.Entity;
-using ShopDemo.Repository;
 
 namespace ShopDemo.Tests;
 
@@ -29,12 +27,10 @@ public class ShopControllerTests : IClassFixture<ShopFactory>
 {
     private static readonly BsonDocument _data =
         BsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shop.json")));
-    private readonly ShopFactory _factory;
     private readonly HttpClient _client;
 
     public ShopControllerTests(ShopFactory factory)
     {
-        _factory = factory;
         _client = factory.CreateClient();
     }
 
@@ -93,10 +89,13 @@ public class ShopControllerTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
-    public void GetCartOfAnUnknownUserIsNull()
+    public async Task GetCartOfAnUnknownUserIsNotFoundAndOfAUserWithoutCartIsEmpty()
     {
-        using var scope = _factory.Services.CreateScope();
-        var repository = scope.ServiceProvider.GetRequiredService<IShopRepository>();
-        Assert.Null(repository.GetCart(ObjectId.GenerateNewId()));
+        var unknown = await _client.GetAsync($"/Shop/GetCart?userId={ObjectId.GenerateNewId()}");
+        Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
+
+        var user = Documents("user").First(u => !u.Contains("cart"));
+        var response = await _client.GetFromJsonAsync<UserCartResponse>($"/Shop/GetCart?userId={user["_id"]}");
+        Assert.Empty(response!.Cart);
     }
 }
